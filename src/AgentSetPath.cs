@@ -10,7 +10,7 @@ public class AgentSetPath : MonoBehaviour
 {
     NavMeshAgent agent;
     LevelController levelController;
-    GameManager gameManager;
+    IngameManager gameManager;
 
     public bool isPlayer;
 
@@ -31,7 +31,7 @@ public class AgentSetPath : MonoBehaviour
     {
         agent = GetComponent<NavMeshAgent>();
         levelController = FindObjectOfType<LevelController>();
-        gameManager = FindObjectOfType<GameManager>();
+        gameManager = FindObjectOfType<IngameManager>();
         // The agent stays off until three seconds after Start, which gives a countdown before
         // anyone moves.
         agent.enabled = false;

@@ -356,10 +356,12 @@ public class MenuManager : MonoBehaviour
 
     public void BTN_TryToBuyOrChangeSkin(int index)
     {
-        // Only switches to an already owned vehicle; nothing is charged here.
-        if (PlayerPrefs.HasKey("vehicle_open_" + (CurrentVehicle + index)))
+        // Only switches to an already owned vehicle; nothing is charged here. Slot index shows
+        // the vehicle of the current group of three that UpdateVehicle put there.
+        int vehicle = CurrentVehicle - CurrentVehicle % 3 + index;
+        if (PlayerPrefs.HasKey("vehicle_open_" + vehicle))
         {
-            PlayerPrefs.SetInt("current_vehicle", CurrentVehicle + index);
+            PlayerPrefs.SetInt("current_vehicle", vehicle);
             BTN_ChangeVehicle(0);
         }
     }
