@@ -59,16 +59,16 @@ public static partial class Host
     }
 
     /// <summary>
-    /// Calls METHOD as a button's OnClick does, on the active object of that name (or one of its
+    /// Calls METHOD as a button's OnClick does, on the object of that name (or one of its
     /// components), or else on the first active component of that type.
     /// </summary>
     static void Click(string target, string method, string argument)
     {
-        var active = Engine.objects.Where(go => go.activeInHierarchy).ToList();
-        GameObject named = active.FirstOrDefault(go => go.name == target);
+        GameObject named = Engine.objects.FirstOrDefault(go => go.name == target);
         object[] owners = named != null
             ? new object[] { named }.Concat(named.GetComponents<Component>()).ToArray()
-            : active.SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == target).Take(1).ToArray();
+            : Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Component>())
+                .Where(c => c.GetType().Name == target).Take(1).ToArray();
         foreach (object owner in owners)
         {
             MethodInfo m = owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);

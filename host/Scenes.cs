@@ -105,7 +105,7 @@ public static partial class Host
             Laps = laps,
             DifficultyLevel = difficulty,
             SpawnPoints = Range(4, i => Make("SpawnPoint_" + i, track, new Vector3(-4.5f + 3 * i, 0, -3)).transform),
-            CollectableCoins = career ? new GameObject[0] : Range(3, i => Coin("Coin_" + i, track, (corners[i] + corners[i + 1]) * 0.5f, "Coin", false)),
+            CollectableCoins = career ? new GameObject[0] : Range(3, i => Coin("Coin_" + i, track, corners[i] + (corners[i + 1] - corners[i]) * 0.75f, "Coin", false)),
         };
     }
 
@@ -128,7 +128,7 @@ public static partial class Host
         racer.AddComponent<Collider>().radius = 1;
         NavMeshAgent agent = racer.AddComponent<NavMeshAgent>();
         agent.speed = speed;
-        agent.acceleration = 40;
+        agent.acceleration = 15;
         racer.AddComponent<AudioSource>();
         racer.AddComponent<AgentSetPath>();
         return racer;
@@ -172,8 +172,8 @@ public static partial class Host
         enemy.AddComponent<EnemyBikeActivator>().AvailableVehicles = Bikes(enemy.transform);
 
         LevelController levels = Make("LevelController").AddComponent<LevelController>();
-        levels.Levels = Range(6, i => Track("Level_" + i, 30 + 4 * i, 20 + 2 * i, 2, 9 + 0.5f * i, false));
-        levels.LevelsCoinHunt = Range(3, i => Track("Stage_" + i, 30 + 4 * i, 24, 3, 8 + i, true));
+        levels.Levels = Range(6, i => Track("Level_" + i, 30 + 4 * i, 20 + 2 * i, 2, 10 + 0.6f * i, false));
+        levels.LevelsCoinHunt = Range(3, i => Track("Stage_" + i, 30 + 4 * i, 24, 3, 9 + i, true));
         levels.Player = player;
         levels.EnemyPrefab = Engine.AsPrefab(enemy);
 
