@@ -78,8 +78,7 @@ namespace UnityEngine
         /// <summary>Replaces the open scene with the one that SceneManager's builder makes.</summary>
         public static void OpenScene(int index)
         {
-            objects.ForEach(go => { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); });
-            objects.Clear();
+            objects.Where(go => go.transform.parent is null).ToList().ForEach(Object.Destroy);
             invokes.Clear();
             touching.Clear();
             nextScene = null;
