@@ -86,10 +86,7 @@ namespace UnityEngine
             building = true;
             SceneManager.sceneBuilders[index]();
             building = false;
-            foreach (GameObject go in objects.Where(go => go.activeInHierarchy).ToList())
-            {
-                go.components.OfType<MonoBehaviour>().ToList().ForEach(Wake);
-            }
+            objects.Where(go => go.transform.parent is null).ToList().ForEach(root => Activated(root, true));
         }
 
         static bool Running(Behaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
