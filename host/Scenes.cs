@@ -53,7 +53,7 @@ public static partial class Host
         menu.UpgradeButtons = Range(4, i => Make("UpgradeButton_" + i, canvas));
         menu.SkinSprites = Range(3, i => Picture("Skin_" + i, canvas));
         menu.SkinCostSigns = Range(3, i => Make("SkinCost_" + i, menu.SkinSprites[i].transform));
-        menu.SkinColors = Range(9, i => Color.Lerp(Color.white, Color.green, i / 8f));
+        menu.SkinColors = Range(8, i => Color.Lerp(Color.white, Color.green, i / 7f));
         menu.BTN_BuyVehicle = Make("BTN_BuyVehicle", canvas);
         menu.Text_BuyVehicleCost = Label("Text_BuyVehicleCost", menu.BTN_BuyVehicle.transform);
         menu.Image_PurchasedVehicle = Make("Image_PurchasedVehicle", canvas);

@@ -133,6 +133,13 @@ public class GameTests
         Run("click MenuManager BTN_TryToBuyOrChangeSkin 2");
         Assert.Equal("Laguna", Text("Text_VehicleName"));
         Assert.Contains("SkinCost_2", Shown());
+
+        // The last group holds two vehicles, so its third slot is hidden.
+        PlayerPrefs.SetInt("vehicle_open_7", 1);
+        Run("click MenuManager BTN_ChangeVehicle 1", "click MenuManager BTN_ChangeVehicle 1");
+        Assert.Equal("Azrael", Text("Text_VehicleName"));
+        Assert.Contains("Skin_1", Shown());
+        Assert.DoesNotContain("Skin_2", Shown());
     }
 
     [Fact]
