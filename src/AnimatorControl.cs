@@ -32,9 +32,9 @@ public class AnimatorControl : MonoBehaviour
     void Update()
     {
         y = transform.eulerAngles.y;
-        // The sign of the yaw change picks a left or right lean. The blend eases toward angle at a
-        // rate of 3 per second.
-        currentBlend = Mathf.Lerp(currentBlend, (angle * Mathf.Sign(y- OldAngle)), Time.deltaTime*3);        
+        // The sign of the yaw change, taken the short way round 0/360, picks a left or right lean.
+        // The blend eases toward angle at a rate of 3 per second.
+        currentBlend = Mathf.Lerp(currentBlend, (angle * Mathf.Sign(Mathf.DeltaAngle(OldAngle, y))), Time.deltaTime*3);        
         if (Mathf.Abs(angle)<0.1f)
         {
             currentBlend = Mathf.Lerp(currentBlend, (0), Time.deltaTime * 1); 

@@ -103,22 +103,21 @@ public class IngameManager : MonoBehaviour {
             {
                 // Example: 250 s on stage 2 gives (600-250)*(int)1.6 = 350.
                 reward = ((600 - (int)time) * (int)(levelCurrent*0.3f + 1));
-                // This overwrites the stored stars with this run's count, even if an earlier run
-                // scored higher.
-                PlayerPrefs.SetInt("careerlevel_stars_" + levelCurrent, 1);
+                // Keeps the stored stars when an earlier run scored higher.
+                PlayerPrefs.SetInt("careerlevel_stars_" + levelCurrent, Mathf.Max(1, PlayerPrefs.GetInt("careerlevel_stars_" + levelCurrent)));
                 FinalStars[0].SetActive(true);
             }
             else
             if (time > 180)
             {
                 reward = ((700 - (int)time) * (int)(levelCurrent*0.4f + 1));
-                PlayerPrefs.SetInt("careerlevel_stars_" + levelCurrent, 2);
+                PlayerPrefs.SetInt("careerlevel_stars_" + levelCurrent, Mathf.Max(2, PlayerPrefs.GetInt("careerlevel_stars_" + levelCurrent)));
                 FinalStars[1].SetActive(true);
             }
             else
             {
                 reward = ((800 - (int)time) * (int)(levelCurrent*0.5f + 1));
-                PlayerPrefs.SetInt("careerlevel_stars_" + levelCurrent, 3);
+                PlayerPrefs.SetInt("careerlevel_stars_" + levelCurrent, Mathf.Max(3, PlayerPrefs.GetInt("careerlevel_stars_" + levelCurrent)));
                 FinalStars[2].SetActive(true);
             }
         }

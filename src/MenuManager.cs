@@ -305,9 +305,9 @@ public class MenuManager : MonoBehaviour
         }
         else
         {
-            // Steps in the given direction until it reaches an owned vehicle, and ends only then.
-            // Vehicle 0 is always owned, and the right arrow shows only when a later owned vehicle
-            // exists.
+            // Steps in the given direction until it reaches an owned vehicle, or stops past either
+            // end and keeps the current one. Vehicle 0 is always owned, and the right arrow shows
+            // only when a later owned vehicle exists.
             bool isSearching = true;
             int newIndex = PlayerPrefs.GetInt("current_vehicle") + index;
 
@@ -322,6 +322,7 @@ public class MenuManager : MonoBehaviour
                 if (newIndex < 0 || newIndex > VehiclesOnScene.Length)
                 {
                     Debug.LogError("Atata! Shame on you.");
+                    isSearching = false;
                 }
                 newIndex += index;
             }

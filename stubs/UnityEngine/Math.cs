@@ -116,6 +116,7 @@ namespace UnityEngine
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Max(float a, float b) => MathF.Max(a, b);
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
     }
 
     public struct Color
