@@ -138,8 +138,9 @@ public class GameTests
         PlayerPrefs.SetInt("vehicle_open_7", 1);
         Run("click MenuManager BTN_ChangeVehicle 1", "click MenuManager BTN_ChangeVehicle 1");
         Assert.Equal("Azrael", Text("Text_VehicleName"));
-        Assert.Contains("Skin_1", Shown());
-        Assert.DoesNotContain("Skin_2", Shown());
+        string shown = Shown();
+        Assert.Contains("Skin_1", shown);
+        Assert.DoesNotContain("Skin_2", shown);
     }
 
     [Fact]
