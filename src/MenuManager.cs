@@ -156,16 +156,16 @@ public class MenuManager : MonoBehaviour
         }
         else
         {
-            bool isNotOpenNextVehicle = false;
+            bool isOpenNextVehicle = false;
             for (int i = CurrentVehicle + 1; i< VehiclesOnScene.Length;i++)
             {
                 if (PlayerPrefs.HasKey("vehicle_open_" + i))
                 {
-                    isNotOpenNextVehicle = true;
+                    isOpenNextVehicle = true;
                 }
 
             }
-            if (isNotOpenNextVehicle)
+            if (isOpenNextVehicle)
             {
                 BTN_Right.SetActive(true);
             }
@@ -338,9 +338,8 @@ public class MenuManager : MonoBehaviour
         if (PlayerPrefs.GetInt("money") >= (UpgradeLevels[index]+1)*50)
         {
             UpdateMoney(-(UpgradeLevels[index] + 1) * 50);
-            int cveh = CurrentVehicle;
             // Stored as a float because UpdateVehicle and PlayersControl read it with GetFloat.
-            PlayerPrefs.SetFloat("vehicle_" + cveh + "_upgrade_" + index, UpgradeLevels[index] + 1);
+            PlayerPrefs.SetFloat("vehicle_" + CurrentVehicle + "_upgrade_" + index, UpgradeLevels[index] + 1);
         }
         UpdateVehicle();
     }
