@@ -35,9 +35,7 @@ public class RateAs : MonoBehaviour
     /// </summary>
     string GetEmail()
     {
-        string result=string.Empty;
-        result = Application.companyName;
-        result = result.ToLower().Trim();
+        string result = Application.companyName.ToLower().Trim();
 
         switch (result)
         {
@@ -116,7 +114,7 @@ public class RateAs : MonoBehaviour
             starsOff[i].SetActive(true);
         }
         // For this one company name, every rating opens a different store page, whatever n is.
-        if (Application.companyName != "ValnoNix" && Application.companyName != "ValnoNix")
+        if (Application.companyName != "ValnoNix")
         {
             // Ratings below four open a mail draft with the rating in the body. Four or five open
             // the Android store page for this bundle.
