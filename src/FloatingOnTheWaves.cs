@@ -37,17 +37,15 @@ public class FloatingOnTheWaves : MonoBehaviour {
         }
         else
         {
-            Vector3 TempVector = transform.localPosition;
             // A landing is when the local height drops below rest. Physics is switched off again
             // at that point.
-            if (TempVector.y< DefaultPosition.y)
+            if (transform.localPosition.y < DefaultPosition.y)
             {
                 rb.isKinematic = true;
                 OnAir = false;
             }
-            Vector3 TempVector2 = rb.velocity;
             // Caps the launch: upward velocity above 15 is cut to 4.9.
-            if (TempVector2.y>15)
+            if (rb.velocity.y > 15)
             {
                 rb.velocity = new Vector3(rb.velocity.x, 4.9f,rb.velocity.z);
                 Debug.Log("rb.velocity.y > 5f");
