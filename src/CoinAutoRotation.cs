@@ -13,7 +13,7 @@ public class CoinAutoRotation : MonoBehaviour
     {
         if (!Coin)
         {
-            Coin =this. gameObject.transform;
+            Coin = transform;
         }
     }
     void Update()
