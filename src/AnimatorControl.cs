@@ -37,7 +37,7 @@ public class AnimatorControl : MonoBehaviour
         currentBlend = Mathf.Lerp(currentBlend, (angle * Mathf.Sign(Mathf.DeltaAngle(OldAngle, y))), Time.deltaTime*3);        
         if (Mathf.Abs(angle)<0.1f)
         {
-            currentBlend = Mathf.Lerp(currentBlend, (0), Time.deltaTime * 1); 
+            currentBlend = Mathf.Lerp(currentBlend, 0, Time.deltaTime * 1); 
         }
         animator.SetFloat(BlendId, currentBlend);
 

@@ -87,7 +87,7 @@ public class IngameManager : MonoBehaviour {
         int levelCurrent = PlayerPrefs.GetInt("levelCurrent");
 
         // Leaves out the first 3 seconds after scene load.
-        float time = (Time.timeSinceLevelLoad - 3f);
+        float time = Time.timeSinceLevelLoad - 3f;
 
         // Past 300 seconds the player gets a flat reward only: no next stage opens and no stars
         // are saved.
