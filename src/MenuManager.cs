@@ -270,12 +270,13 @@ public class MenuManager : MonoBehaviour
         {
             // Skin slots show the current vehicle's group of three. Example: vehicle 4 has base 3,
             // so the slots show vehicles 3, 4 and 5. The last group has two, so its third slot hides.
-            bool slotHasVehicle = CurrentVehicle - CurrentVehicle % 3 + i < Vehicles.Length;
+            int slotVehicle = CurrentVehicle - CurrentVehicle % 3 + i;
+            bool slotHasVehicle = slotVehicle < Vehicles.Length;
             SkinSprites[i].gameObject.SetActive(slotHasVehicle);
             if (!slotHasVehicle) continue;
-            SkinSprites[i].color = SkinColors[CurrentVehicle - CurrentVehicle % 3 + i];
+            SkinSprites[i].color = SkinColors[slotVehicle];
 
-            if (PlayerPrefs.HasKey("vehicle_open_" + (CurrentVehicle - CurrentVehicle % 3 + i)))
+            if (PlayerPrefs.HasKey("vehicle_open_" + slotVehicle))
             {
 
                 SkinCostSigns[i].SetActive(false);
